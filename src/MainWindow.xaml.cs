@@ -1064,10 +1064,11 @@ namespace restrimer
                     string exe = exe_tb[index].Text;
                     if (index == 9)
                     {
-                        // exe_tb holds only throwaway text boxes at indexes 8–10, so slot 9
-                        // borrows the ffmpeg path of slot 1, whose panel it shares.
+                        // exe_tb holds only throwaway text boxes at indexes 8–10, so slots 9
+                        // and 10 borrow the ffmpeg paths of slots 1 and 2, whose panels they share.
                         exe = exe_tb[1].Text;
                     }
+                    else if (index == 10) exe = exe_tb[2].Text;
                     // Relay slots copy video and re-encode audio to AAC at 128k. Slots 1 and 9
                     // join the server URL and key with "/". Slots 2 and 10 concatenate them
                     // directly, so there the server field must already end with its separator. SRT
