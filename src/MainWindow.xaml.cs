@@ -1103,11 +1103,11 @@ namespace restrimer
                     else if (index == 5) arg = "-i \"rtmp://127.0.0.1/live/" + stream_name.Text + "\" -c:v copy -c:a aac -b:a 128k -f flv \"" + link_tb6.Text + "\"";
                     else if (index == 6)
                     {
-                        string streamid = streamid_1.Text;
+                        string streamid = streamid_2.Text;
                         string mode = "&mode=";
                         if (streamid != "") streamid = "&streamid=" + streamid;
-                        if (mode_1.SelectedIndex == 0) mode += "caller";
-                        else if (mode_1.SelectedIndex == 1) mode += "listener";
+                        if (mode_2.SelectedIndex == 0) mode += "caller";
+                        else if (mode_2.SelectedIndex == 1) mode += "listener";
                         else mode += "rendezvous";
                         arg = "-i \"rtmp://127.0.0.1/live/" + stream_name.Text + "\" -c copy -f mpegts \"srt://" + ip_tb2.Text + ":" + srt_tb2.Text + "?pkt_size=1316&latency=" + latency_tb2.Text + "&transtype=live&maxbw=" + bw_tb2.Text + streamid + mode + "\"";
                     }
