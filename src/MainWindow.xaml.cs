@@ -1276,11 +1276,13 @@ namespace restrimer
 
         /// <summary>
         /// Stops a slot and resets its labels. enable is cleared first, so RestartProcess will not
-        /// relaunch it. A PID that is no longer running is still cleared.
+        /// relaunch it. A PID that is no longer running is still cleared, and so is the stored one,
+        /// so the next start's check finds "0" as on a fresh start.
         /// </summary>
         public void KillProcess(int i)
         {
             enable[i] = false;
+            restrimer.Properties.Settings.Default.proc_id[i] = "0";
             changeStatusLabel(i, 0);
             fps_lb[i].Content = "fps: 0";
             bitrate_lb[i].Content = "bitrate: 0";
