@@ -2217,7 +2217,7 @@ namespace restrimer
                 myStoryboard.Pause(exe_tb[i]);
                 exe_animation.Add(myStoryboard);
             }
-            if (exe_tb[7].Text == "C:\\ffmpeg\\ffmpeg.exe") exe_animation[7].Resume(exe_tb[7]);
+            if (exe_tb[7].Text == "C:\\ffmpeg\\ffplay.exe") exe_animation[7].Resume(exe_tb[7]);
 
             List<TextBox> temp = new List<TextBox>();
             // link_animation index order: 0 link_tb1, 1 link_tb2, 2 link_tb3, 3 link_tb4, 4
