@@ -2569,6 +2569,7 @@ namespace restrimer
                 ProcessStartInfo processStartInfo = new ProcessStartInfo("C:\\nginx\\nginx.exe")
                 {
                     Arguments = "",
+                    WorkingDirectory = "C:\\nginx",
                     UseShellExecute = false,
                     CreateNoWindow = true,
                 };
@@ -2594,6 +2595,7 @@ namespace restrimer
                 ProcessStartInfo processStartInfo = new ProcessStartInfo("C:\\nginx\\nginx.exe")
                 {
                     Arguments = " -s stop",
+                    WorkingDirectory = "C:\\nginx",
                     UseShellExecute = false,
                     CreateNoWindow = true,
                 };
