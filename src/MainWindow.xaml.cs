@@ -804,14 +804,14 @@ namespace restrimer
         private void Link_tb2_GotFocus(object sender, RoutedEventArgs e)
         {
             link_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
-            if (link_tb2.Text == "Enter server URL") link_tb2.Text = "";
+            if (link_tb2.Text == FindResource("t_il").ToString()) link_tb2.Text = "";
         }
 
         private void Link_tb2_LostFocus(object sender, RoutedEventArgs e)
         {
             if (link_tb2.Text == "")
             {
-                link_tb2.Text = "Enter server URL";
+                link_tb2.Text = FindResource("t_il").ToString();
                 link_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             }
             link_tb2.Text = link_tb2.Text.Trim();
@@ -847,14 +847,14 @@ namespace restrimer
         private void Link_tb3_GotFocus(object sender, RoutedEventArgs e)
         {
             link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
-            if (link_tb3.Text == "Enter server URL") link_tb3.Text = "";
+            if (link_tb3.Text == FindResource("t_il").ToString()) link_tb3.Text = "";
         }
 
         private void Link_tb3_LostFocus(object sender, RoutedEventArgs e)
         {
             if (link_tb3.Text == "")
             {
-                link_tb3.Text = "Enter server URL";
+                link_tb3.Text = FindResource("t_il").ToString();
                 link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             }
             link_tb3.Text = link_tb3.Text.Trim();
@@ -863,14 +863,14 @@ namespace restrimer
         private void Key_tb2_GotFocus(object sender, RoutedEventArgs e)
         {
             key_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
-            if (key_tb2.Text == "Enter secret key") key_tb2.Text = "";
+            if (key_tb2.Text == FindResource("t_k").ToString()) key_tb2.Text = "";
         }
 
         private void Key_tb2_LostFocus(object sender, RoutedEventArgs e)
         {
             if (key_tb2.Text == "")
             {
-                key_tb2.Text = "Enter secret key";
+                key_tb2.Text = FindResource("t_k").ToString();
                 key_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             }
             key_tb2.Text = key_tb2.Text.Trim();
@@ -1649,10 +1649,10 @@ namespace restrimer
             if (link_tb1.Text == FindResource("t_il").ToString()) link_tb1.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb1.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
-            if (link_tb2.Text == "Enter server URL") link_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            if (link_tb2.Text == FindResource("t_il").ToString()) link_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb2.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
-            if (link_tb3.Text == "Enter server URL") link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            if (link_tb3.Text == FindResource("t_il").ToString()) link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
             if (link_tb4.Text == FindResource("t_il").ToString()) link_tb4.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
@@ -1661,10 +1661,10 @@ namespace restrimer
             if (link_tb6.Text == FindResource("t_il").ToString()) link_tb6.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb6.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
-            if (link_tb7.Text == "Enter server URL") link_tb7.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            if (link_tb7.Text == FindResource("t_il").ToString()) link_tb7.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb7.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
-            if (link_tb8.Text == "Enter server URL") link_tb8.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            if (link_tb8.Text == FindResource("t_il").ToString()) link_tb8.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             else link_tb8.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
 
             ip_tb1.Text = restrimer.Properties.Settings.Default.ip[0];
@@ -2490,13 +2490,13 @@ namespace restrimer
         private void key_tb3_GotFocus(object sender, RoutedEventArgs e)
         {
             key_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
-            if (key_tb3.Text == "Enter secret key") key_tb3.Text = "";
+            if (key_tb3.Text == FindResource("t_k").ToString()) key_tb3.Text = "";
         }
 
         private void key_tb3_LostFocus(object sender, RoutedEventArgs e)
         {
             key_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
-            if (key_tb3.Text == "Enter secret key") key_tb3.Text = "";
+            if (key_tb3.Text == FindResource("t_k").ToString()) key_tb3.Text = "";
             key_tb3.Text = key_tb3.Text.Trim();
         }
 
