@@ -113,7 +113,6 @@ namespace restrimer
         int[] proc_id = new int[11];
         bool[] enable = new bool[11];
         bool[] active = new bool[11];
-        const string programTitle = "                                                                                                                                                                                                                                                                  ";
         #endregion
 
         #region demo
@@ -1126,7 +1125,6 @@ namespace restrimer
                         RedirectStandardError = true,
                         CreateNoWindow = true
                     };
-                    name_tb1.Text = "/C " + exe + programTitle + arg;
                     process.StartInfo = ffmpeg;
                     process.Start();
                     // A nonzero proc_id marks the slot as owning a process. The Start handlers
