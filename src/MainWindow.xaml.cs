@@ -333,6 +333,7 @@ namespace restrimer
                 name_tb2.IsEnabled = true;
                 if (exe_tb[1].Text == "C:\\ffmpeg\\ffmpeg.exe") exe_animation[1].Resume(exe_tb[1]);
                 if (link_tb2.Text == FindResource("t_il").ToString()) link_animation[1].Resume(link_tb2);
+                if (link_tb7.Text == FindResource("t_il").ToString()) link_animation[5].Resume(link_tb7);
             }
             else
             {
@@ -406,6 +407,7 @@ namespace restrimer
                 name_tb5.IsEnabled = true;
                 if (exe_tb[2].Text == "C:\\ffmpeg\\ffmpeg.exe") exe_animation[2].Resume(exe_tb[2]);
                 if (link_tb3.Text == FindResource("t_il").ToString()) link_animation[2].Resume(link_tb3);
+                if (link_tb8.Text == FindResource("t_il").ToString()) link_animation[6].Resume(link_tb8);
             }
             else
             {
@@ -430,7 +432,6 @@ namespace restrimer
                 name_tb6.IsEnabled = true;
                 if (exe_tb[5].Text == "C:\\ffmpeg\\ffmpeg.exe") exe_animation[5].Resume(exe_tb[5]);
                 if (link_tb6.Text == FindResource("t_il").ToString()) link_animation[4].Resume(link_tb6);
-                if (link_tb7.Text == FindResource("t_il").ToString()) link_animation[5].Resume(link_tb7);
             }
             else
             {
@@ -816,6 +817,22 @@ namespace restrimer
             link_tb2.Text = link_tb2.Text.Trim();
         }
 
+        private void Link_tb7_GotFocus(object sender, RoutedEventArgs e)
+        {
+            link_tb7.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
+            if (link_tb7.Text == FindResource("t_il").ToString()) link_tb7.Text = "";
+        }
+
+        private void Link_tb7_LostFocus(object sender, RoutedEventArgs e)
+        {
+            if (link_tb7.Text == "")
+            {
+                link_tb7.Text = FindResource("t_il").ToString();
+                link_tb7.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            }
+            link_tb7.Text = link_tb7.Text.Trim();
+        }
+
         private void Key_tb1_GotFocus(object sender, RoutedEventArgs e)
         {
             key_tb1.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
@@ -857,6 +874,22 @@ namespace restrimer
                 link_tb3.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
             }
             link_tb3.Text = link_tb3.Text.Trim();
+        }
+
+        private void Link_tb8_GotFocus(object sender, RoutedEventArgs e)
+        {
+            link_tb8.Foreground = new SolidColorBrush(Color.FromArgb(255, 30, 30, 30));
+            if (link_tb8.Text == FindResource("t_il").ToString()) link_tb8.Text = "";
+        }
+
+        private void Link_tb8_LostFocus(object sender, RoutedEventArgs e)
+        {
+            if (link_tb8.Text == "")
+            {
+                link_tb8.Text = FindResource("t_il").ToString();
+                link_tb8.Foreground = new SolidColorBrush(Color.FromArgb(255, 100, 100, 100));
+            }
+            link_tb8.Text = link_tb8.Text.Trim();
         }
 
         private void Key_tb2_GotFocus(object sender, RoutedEventArgs e)
