@@ -211,7 +211,17 @@ namespace restrimer
             ffplay.StartInfo.Arguments = "-left " + (left + 67).ToString() + " -top " + (top + 358 - Convert.ToInt32(main_scroll.VerticalOffset)).ToString() + " " + args;
             ffplay.StartInfo.CreateNoWindow = true;
             ffplay.StartInfo.UseShellExecute = false;
-            ffplay.Start();
+            try
+            {
+                ffplay.Start();
+            }
+            catch (Exception)
+            {
+                // A wrong player path fails here; the player shows stopped and stays off.
+                playerEnable = false;
+                changeStatusLabel(8, 0);
+                return;
+            }
             playerEnable = true;
 
             // The meter runs as a cmd.exe pipeline. ffmpeg (the path of slot 0) reads the local
@@ -1159,7 +1169,17 @@ namespace restrimer
                         CreateNoWindow = true
                     };
                     process.StartInfo = ffmpeg;
-                    process.Start();
+                    try
+                    {
+                        process.Start();
+                    }
+                    catch (Exception)
+                    {
+                        // A wrong or empty ffmpeg path fails here; the slot shows stopped and
+                        // keeps no PID, so Start can be pressed again.
+                        changeStatusLabel(index, 0);
+                        return;
+                    }
                     // A nonzero proc_id marks the slot as owning a process. The Start handlers
                     // refuse to launch while it is set.
                     proc_id[index] = process.Id;
