@@ -1230,18 +1230,24 @@ namespace restrimer
                     MyTimer.Stop();
                     try
                     {
-                        // GetProcessById throws when the PID is not running. Either lookup failing
-                        // sends the slot to RestartProcess.
+                        // GetProcessById throws when the PID is not running. The current relay
+                        // failing this lookup sends the slot to RestartProcess.
                         Process.GetProcessById(proc_id[index]);
                         // The PID stored by the previous run for this slot is killed with its
                         // children. It is then replaced by the current PID, so a later run can
-                        // clean up a relay left running after an abrupt exit.
+                        // clean up a relay left running after an abrupt exit. A previous PID that
+                        // is no longer running is only skipped, and one that is the current relay
+                        // (stored by the check of a start that was stopped within 15 s) is kept.
                         int old_proc = Convert.ToInt32(restrimer.Properties.Settings.Default.proc_id[index]);
-                        Process.GetProcessById(old_proc);
-                        if (old_proc != 0)
+                        try
                         {
-                            KillProcessAndChildrens(old_proc);
+                            Process.GetProcessById(old_proc);
+                            if (old_proc != 0 && old_proc != proc_id[index])
+                            {
+                                KillProcessAndChildrens(old_proc);
+                            }
                         }
+                        catch (Exception) { }
                         restrimer.Properties.Settings.Default.proc_id[index] = proc_id[index].ToString();
                         restrimer.Properties.Settings.Default.Save();
                     }
