@@ -605,15 +605,20 @@ namespace restrimer
                             for (int j = 0; j < banner_count; j++)
                             {
                                 string url = ((JValue)program_config["banners"][j]["url"]).ToString();
-                                // Entries with an empty url add no image, so banner_images can be
-                                // shorter than banner_count.
+                                // An entry with an empty url, or whose download fails, gets the
+                                // bundled MainSlide, so banner_images stays parallel to the entries.
                                 if (url != "")
                                 {
                                     // A banner url is a path appended to the img_url base of the
                                     // same index.
                                     string img = img_url[config_id] + url;
-                                    banner_images.Add(saveImage(img));
+                                    try
+                                    {
+                                        banner_images.Add(saveImage(img));
+                                    }
+                                    catch (Exception) { banner_images.Add(Properties.Resources.MainSlide); }
                                 }
+                                else banner_images.Add(Properties.Resources.MainSlide);
                             }
                         }
                         banner_timer.IsEnabled = true;
