@@ -516,9 +516,11 @@ namespace restrimer
             var webRequest = WebRequest.Create(url);
             using (var webResponse = webRequest.GetResponse())
             using (var stream = webResponse.GetResponseStream())
+            using (var webImage = System.Drawing.Image.FromStream(stream))
             {
-                var webImage = System.Drawing.Image.FromStream(stream);
-                return webImage;
+                // An image read from a stream needs that stream for its whole life, so a copy
+                // that does not is returned.
+                return new System.Drawing.Bitmap(webImage);
             }
         }
         /// <summary>
