@@ -1887,7 +1887,7 @@ namespace restrimer
                     // With check_error_timer at 3 s and error_limit 3, a line that stops changing
                     // restarts the slot on the third repeat, about 9 seconds later. A counter is
                     // cleared before the restart it triggers.
-                    for (int i = 0; i < 9; i++)
+                    for (int i = 0; i < 7; i++)
                     {
                         if (error_array[index, i] >= error_limit)
                         {
