@@ -554,7 +554,6 @@ namespace restrimer
                 // program_config is reassigned only when a parse succeeds. If every URL fails, the
                 // previous config stays in use.
                 var old_program_config = program_config;
-                JObject.Parse("{}");
                 try
                 {
                     program_config = JObject.Parse(await Get(config_url[i]));
@@ -1202,7 +1201,7 @@ namespace restrimer
                             new_str[index] = ee.Data;
                             if (proc_id[index] != 0)
                             {
-                                string[] line = new_str[index].ToString().Split(' ');
+                                string[] line = new_str[index].Split(' ');
                                 int fps_index = 0, bitrate_index = 0, temp;
                                 for (int i = 0; i < line.Length; i++)
                                 {
