@@ -274,22 +274,22 @@ namespace restrimer
                
                 if (processCollection != null)
                 {
-                    Process ch_temp = new Process();
+                    Process child;
                     foreach (ManagementObject mo in processCollection)
                     {
                         try
                         {
-                            ch_temp = Process.GetProcessById(Convert.ToInt32(mo["ProcessID"]));
-                            SetParent(ch_temp.MainWindowHandle, new WindowInteropHelper(Application.Current.MainWindow).Handle);
+                            child = Process.GetProcessById(Convert.ToInt32(mo["ProcessID"]));
+                            SetParent(child.MainWindowHandle, new WindowInteropHelper(Application.Current.MainWindow).Handle);
                             // 507 = 327 + 180, directly below the preview.
-                            MoveWindow(ch_temp.MainWindowHandle, 60, 507 - Convert.ToInt32(main_scroll.VerticalOffset), 320, 22, true);
+                            MoveWindow(child.MainWindowHandle, 60, 507 - Convert.ToInt32(main_scroll.VerticalOffset), 320, 22, true);
                             // Every child gets moved, but polling stops only once the ffplay child
                             // has a window. From then on ffplay_volume_ind refers to that ffplay
                             // process instead of cmd.exe, so later kills by its Id start from
                             // ffplay.
-                            if (ch_temp.MainWindowHandle.ToString() != "0" && ch_temp.ProcessName == "ffplay")
+                            if (child.MainWindowHandle.ToString() != "0" && child.ProcessName == "ffplay")
                             {
-                                ffplay_volume_ind = ch_temp;
+                                ffplay_volume_ind = child;
                                 ffplay_timer1.Stop();
                             }
                         }
