@@ -1213,9 +1213,9 @@ namespace restrimer
                                     if (line[i].IndexOf("fps=") != -1) fps_index = i + 1;
                                     else if (line[i].IndexOf("bitrate=") != -1) bitrate_index = i;
                                 }
-                                bool block1 = int.TryParse(line[fps_index], out temp);
+                                bool fps_is_number = int.TryParse(line[fps_index], out temp);
                                 // fps_index 0 means no fps token was found in the line.
-                                if (fps_index != 0 & block1 == true) Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { fps_lb[index].Content = "fps:" + line[fps_index]; }));
+                                if (fps_index != 0 & fps_is_number == true) Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { fps_lb[index].Content = "fps:" + line[fps_index]; }));
                                 if (bitrate_index != 0) Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { bitrate_lb[index].Content = line[bitrate_index].Replace("=", ":"); }));
                             }
                         }
@@ -1229,11 +1229,11 @@ namespace restrimer
 
                 // Fifteen seconds after the launch request the slot is confirmed. enable[index]
                 // becomes true here, and only enabled slots are error-checked or auto-restarted.
-                DispatcherTimer MyTimer = new DispatcherTimer();
-                MyTimer.Tick += (s, ee) =>
+                DispatcherTimer CheckTimer = new DispatcherTimer();
+                CheckTimer.Tick += (s, ee) =>
                 {
                     enable[index] = true;
-                    MyTimer.Stop();
+                    CheckTimer.Stop();
                     try
                     {
                         // GetProcessById throws when the PID is not running. The current relay
@@ -1262,8 +1262,8 @@ namespace restrimer
                         RestartProcess(index);
                     }
                 };
-                MyTimer.Interval = new TimeSpan(0, 0, 0, 15);
-                MyTimer.IsEnabled = true;
+                CheckTimer.Interval = new TimeSpan(0, 0, 0, 15);
+                CheckTimer.IsEnabled = true;
                 createStopTimer(index);
             }
             catch (Exception) { }
@@ -2282,10 +2282,10 @@ namespace restrimer
             }
             if (exe_tb[7].Text == "C:\\ffmpeg\\ffplay.exe") exe_animation[7].Resume(exe_tb[7]);
 
-            List<TextBox> temp = new List<TextBox>();
+            List<TextBox> link_tb = new List<TextBox>();
             // link_animation index order: 0 link_tb1, 1 link_tb2, 2 link_tb3, 3 link_tb4, 4
             // link_tb6, 5 link_tb7, 6 link_tb8.
-            temp.Add(link_tb1); temp.Add(link_tb2); temp.Add(link_tb3); temp.Add(link_tb4); temp.Add(link_tb6); temp.Add(link_tb7); temp.Add(link_tb8);
+            link_tb.Add(link_tb1); link_tb.Add(link_tb2); link_tb.Add(link_tb3); link_tb.Add(link_tb4); link_tb.Add(link_tb6); link_tb.Add(link_tb7); link_tb.Add(link_tb8);
             for (int i = 0; i < 7; i++)
             {
                 ColorAnimation myColorAnimation = new ColorAnimation();
@@ -2298,8 +2298,8 @@ namespace restrimer
                 Storyboard myStoryboard = new Storyboard();
                 myStoryboard.Children.Add(myColorAnimation);
                 myStoryboard.RepeatBehavior = RepeatBehavior.Forever;
-                myStoryboard.Begin(temp[i], true);
-                myStoryboard.Pause(temp[i]);
+                myStoryboard.Begin(link_tb[i], true);
+                myStoryboard.Pause(link_tb[i]);
                 link_animation.Add(myStoryboard);
             }
 
